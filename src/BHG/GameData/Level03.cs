@@ -1,6 +1,6 @@
 namespace BHG.GameData
 {
-    using System;
+    using global::System;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using BHG.System;

@@ -7,7 +7,6 @@ using System;
 using Microsoft.Xna.Framework;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Common;
-using FarseerPhysics.DebugViews;
 using FarseerPhysics.Collision.Shapes;
 using Microsoft.Xna.Framework.Graphics;
 

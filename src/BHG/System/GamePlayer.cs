@@ -7,7 +7,7 @@
  * between two limits. Update plays the walk clip at a rate scaled by horizontal speed. stepSound
  * counts down at that same rate, so footsteps keep pace with the legs.
  */
-using System;using System.Collections.Generic;using System.Linq;using System.Text;using Microsoft.Xna.Framework;using FarseerPhysics.Common;using FarseerPhysics.Dynamics;using FarseerPhysics.DebugViews;using FarseerPhysics.Collision.Shapes;using FarseerPhysics.Controllers;using Microsoft.Xna.Framework.Graphics;using FarseerPhysics.Factories;using Microsoft.Xna.Framework.Input;
+using System;using System.Collections.Generic;using System.Linq;using System.Text;using Microsoft.Xna.Framework;using FarseerPhysics.Common;using FarseerPhysics.Dynamics;using FarseerPhysics.Collision.Shapes;using FarseerPhysics.Controllers;using Microsoft.Xna.Framework.Graphics;using FarseerPhysics.Factories;using Microsoft.Xna.Framework.Input;
 using GameStateManagement;
 
 namespace BHG.System
