@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using BHG.GameData;
 using BHG.System;
@@ -21,6 +22,25 @@ namespace PlatformGame.Tests
         public ScreenTests(GameFixture game)
         {
             this.game = game;
+        }
+
+        [Fact]
+        public void TheGameStartsFullScreenWithTheSplashAndItsMusicThenTheMainMenu()
+        {
+            PresentationParameters window = game.Game.GraphicsDevice.PresentationParameters;
+            Assert.Equal(new Point(1280, 800), new Point(window.BackBufferWidth, window.BackBufferHeight));
+            Assert.True(window.IsFullScreen);
+            Assert.Equal(new[] { typeof(BackgroundScreen), typeof(MainMenuScreen), typeof(SplashScreen) },
+                         game.FirstScreens.Select(s => s.GetType()));
+            Assert.Equal("02 Impending 118 Master", game.FirstSong);
+
+            // The splash goes once the game clock passes a second, uncovering the main menu.
+            foreach (GameScreen screen in game.Manager.GetScreens())
+                game.Manager.RemoveScreen(screen);
+            foreach (GameScreen screen in game.FirstScreens)
+                game.Manager.AddScreen(screen, null);
+            game.FramesUntil(() => !game.Manager.GetScreens().Contains(game.FirstScreens[2]) && game.FirstScreens[1].IsActive);
+            Assert.Equal(ScreenState.Active, game.FirstScreens[0].ScreenState);
         }
 
         [Fact]
