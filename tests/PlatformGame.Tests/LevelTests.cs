@@ -43,6 +43,7 @@ namespace PlatformGame.Tests
             // The hole grows, swallows the barrier and the camera dives in: level 2 follows.
             game.FramesUntil(() => game.Top<Level02>() != null, 1500);
             Assert.True(objects.Count < count);
+            Assert.Single(game.Manager.GetScreens());
         }
 
         [Fact]
@@ -64,6 +65,21 @@ namespace PlatformGame.Tests
 
             player.Position = new Vector2(10, -31);
             game.FramesUntil(() => game.Top<Level02>() != level && game.Top<Level02>() != null);
+        }
+
+        [Fact]
+        public void Level2TheAirbusRideLoadsLevel3()
+        {
+            Level02 level = game.Start(new Level02());
+            GamePlayer player = Player(level);
+            GraphicObject airbus = GameFixture.Field<GraphicObject>(level, "airbusObject");
+            game.FramesUntil(() => !GameFixture.Field<bool>(level, "blackHole"));
+
+            // Boarding turns the airbus, then it flies off in depth with the player.
+            player.Position = new Vector2(362, 140);
+            game.FramesUntil(() => airbus.SpeedPerSecond.Z < 0, 1200);
+            Assert.Equal(airbus.Depth - 18, player.Depth);
+            game.FramesUntil(() => game.Top<Level03>() != null, 700);
         }
 
         [Fact]
@@ -89,10 +105,29 @@ namespace PlatformGame.Tests
             Player(level).Position = new Vector2(60, -51);
             game.FramesUntil(() => game.Top<Level04>() != level && game.Top<Level04>() != null);
 
+            Assert.Single(game.Manager.GetScreens());
             level = game.Top<Level04>();
             game.FramesUntil(() => level.IsActive);
             Player(level).Position = new Vector2(231, 30);
             game.FramesUntil(() => game.Top<Credits>() != null);
+        }
+
+        [Fact]
+        public void Level4DoorsKillOnlyWhileMovingDown()
+        {
+            Level04 level = game.Start(new Level04());
+            CubeObject door = GameFixture.Field<List<CubeObject>>(level, "doors")[0];
+            game.FramesUntil(() => door.SpeedPerSecond.Y > 0);
+
+            // Beside the door at X 20 while it rises, then it turns and comes down.
+            GamePlayer player = Player(level);
+            game.FramesUntil(() =>
+            {
+                player.Position = new Vector2(21.6f, 5);
+                return game.Top<LoadingScreen>() != null;
+            });
+            Assert.True(door.SpeedPerSecond.Y < 0);
+            game.FramesUntil(() => game.Top<Level04>() != null && game.Top<Level04>() != level);
         }
 
         [Fact]
