@@ -54,8 +54,9 @@ namespace PlatformGame.Tests
             GamePlayer player = Player(level);
             Assert.False(GameFixture.Field<bool>(level, "blackHoleGunAllowed"));
 
-            // Once the shrinking black hole is gone, which throws loose bodies away from it.
+            // Once the shrinking black hole is gone and the bodies it threw have expired.
             game.FramesUntil(() => !GameFixture.Field<bool>(level, "blackHole"));
+            game.Frames(300);
             player.Position = new Vector2(-2, 6);
             game.Frames(2);
             Assert.Equal(State.REMOVED, weapon.state);
