@@ -17,7 +17,7 @@ namespace SkinnedModel
 
         public AnimationPlayer(SkinningData skinningData)
         {
-            this.skinningData = skinningData ?? throw new ArgumentNullException(nameof(skinningData));
+            this.skinningData = skinningData;
             int count = skinningData.BindPose.Count;
             boneTransforms = new Matrix[count];
             worldTransforms = new Matrix[count];
@@ -29,7 +29,7 @@ namespace SkinnedModel
 
         public void StartClip(AnimationClip clip)
         {
-            currentClip = clip ?? throw new ArgumentNullException(nameof(clip));
+            currentClip = clip;
             currentTime = TimeSpan.Zero;
             currentKeyframe = 0;
             skinningData.BindPose.CopyTo(boneTransforms);
@@ -45,9 +45,6 @@ namespace SkinnedModel
 
         private void UpdateBoneTransforms(TimeSpan time, bool relativeToCurrentTime)
         {
-            if (currentClip == null)
-                throw new InvalidOperationException("AnimationPlayer.Update was called before StartClip");
-
             if (relativeToCurrentTime)
                 time += currentTime;
 
