@@ -21,22 +21,10 @@ namespace PlatformGame.Tests
             this.game = game;
         }
 
-        /// <summary>
-        /// Level 4 with the player landed on its first floor, left of its doors at X 20 and 30.
-        /// </summary>
-        Level04 Landed(out GamePlayer player)
-        {
-            Level04 level = game.Start(new Level04());
-            GamePlayer landed = GameFixture.Field<GamePlayer>(level, "player");
-            game.FramesUntil(() => landed.CanJump() && landed.body.LinearVelocity.Y == 0);
-            player = landed;
-            return level;
-        }
-
         [Fact]
         public void ThePlayerOnAFloorCanJumpAndInTheAirCannot()
         {
-            Level04 level = Landed(out GamePlayer player);
+            Level04 level = game.Landed(out GamePlayer player);
             Assert.Equal(1, player.Contacts);
 
             level.HandleInput(GameFixture.Press(Keys.Up), game.Time());
@@ -58,7 +46,7 @@ namespace PlatformGame.Tests
         [Fact]
         public void TheBlackHoleGunPullsLooseBodiesFiresOnlyWhenRechargedAndEnds()
         {
-            Level04 level = Landed(out GamePlayer player);
+            Level04 level = game.Landed(out GamePlayer player);
             List<AbstractObject> objects = GameFixture.Field<List<AbstractObject>>(level, "objectsOnMap");
             // Under the player's floor: the hole pulls everything, the player too, who is only kept
             // from it by the floor.
@@ -94,7 +82,7 @@ namespace PlatformGame.Tests
         [Fact]
         public void TheGravityGunDragsALooseBodyButNeverThePlayer()
         {
-            Level04 level = Landed(out GamePlayer player);
+            Level04 level = game.Landed(out GamePlayer player);
             Vector2 start = player.Position + new Vector2(-3, 10);
             CubeObject crate = new CubeObject(start, new Vector2(2, 2), true, player.Model);
 

@@ -18,14 +18,6 @@ namespace PlatformGame.Tests
             this.game = game;
         }
 
-        GamePlayer Landed()
-        {
-            Level04 level = game.Start(new Level04());
-            GamePlayer player = GameFixture.Field<GamePlayer>(level, "player");
-            game.FramesUntil(() => player.CanJump() && player.body.LinearVelocity.Y == 0);
-            return player;
-        }
-
         /// <summary>
         /// Walks the player at the given speed for the given frames from the start of the walk
         /// clip, without moving him, and returns the footsteps heard.
@@ -48,7 +40,7 @@ namespace PlatformGame.Tests
         [Fact]
         public void TheWalkClipAndTheFootstepsKeepPaceWithTheSpeed()
         {
-            GamePlayer player = Landed();
+            game.Landed(out GamePlayer player);
 
             // At rest nothing plays.
             Matrix[] rest = (Matrix[])player.AnimationPlayer.GetSkinTransforms().Clone();
