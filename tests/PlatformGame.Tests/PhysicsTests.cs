@@ -80,6 +80,22 @@ namespace PlatformGame.Tests
         }
 
         [Fact]
+        public void ABlackHolePullsWithTheInverseSquareOfTheDistance()
+        {
+            Level04 level = game.Landed(out GamePlayer player);
+            level.HandleInput(game.Mouse(level, player.Position + new Vector2(0, 20), false, false, true), game.Time());
+            BlackHoleGunObject hole = GameFixture.Field<BlackHoleGunObject>(level, "BlackHole");
+            CubeObject near = new CubeObject(hole.Position - new Vector2(4, 0), new Vector2(1, 1), true, player.Model);
+            CubeObject far = new CubeObject(hole.Position + new Vector2(8, 0), new Vector2(1, 1), true, player.Model);
+
+            // Twice as far, a quarter of the pull (a 1/r law would give half).
+            game.Frames(1);
+            Assert.InRange(near.body.LinearVelocity.X / -far.body.LinearVelocity.X, 3.8f, 4.2f);
+            near.doRemove();
+            far.doRemove();
+        }
+
+        [Fact]
         public void TheGravityGunDragsALooseBodyButNeverThePlayer()
         {
             Level04 level = game.Landed(out GamePlayer player);
