@@ -332,7 +332,7 @@ namespace GameStateManagement
                 Vector3 position = getMouse3D(input);
                 GravityGunAdd(new Vector2(position.X, position.Y));
             }
-            else if (currentState.LeftButton == ButtonState.Released && lastState.LeftButton == ButtonState.Pressed && gravityGunAllowed)
+            else if (currentState.LeftButton == ButtonState.Released && GravityGunHeld && gravityGunAllowed)
             {
                 GravityGunRemove();
             }

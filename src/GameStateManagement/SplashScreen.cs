@@ -12,6 +12,7 @@ namespace GameStateManagement
     {
         ContentManager content;
         Texture2D backgroundTexture;
+        TimeSpan shownTime;
 
         public SplashScreen()
         {
@@ -36,10 +37,10 @@ namespace GameStateManagement
         public override void Update(GameTime gameTime, bool otherScreenHasFocus,
                                                      bool coveredByOtherScreen)
         {
-            // TotalGameTime counts from game start, not from when this screen appeared, and
-            // Seconds is only the whole-seconds part, so the splash exits once the game clock
-            // reaches a full second.
-            if (gameTime.TotalGameTime.Seconds >= 0.1f)
+            // Counts the time since this screen appeared; Seconds is only the whole-seconds part,
+            // so the splash exits once it has been shown for a full second.
+            shownTime += gameTime.ElapsedGameTime;
+            if (shownTime.Seconds >= 0.1f)
             {
                 ExitScreen();
             }

@@ -54,6 +54,14 @@ namespace PlatformGame.Tests
             GamePlayer player = Player(level);
             Assert.False(GameFixture.Field<bool>(level, "blackHoleGunAllowed"));
 
+            // Past its 20th frame the shrinking hole's pull has weakened to nothing; it never
+            // pushes a body away.
+            game.Frames(40);
+            CubeObject crate = new CubeObject(new Vector2(1, 30), new Vector2(1, 1), true, weapon.Model);
+            game.Frames(1);
+            Assert.True(crate.body.LinearVelocity.X >= 0, "pushed away at " + crate.body.LinearVelocity.X);
+            crate.doRemove();
+
             // Once the shrinking black hole is gone and the bodies it threw have expired.
             game.FramesUntil(() => !GameFixture.Field<bool>(level, "blackHole"));
             game.Frames(300);

@@ -109,12 +109,13 @@ namespace PlatformGame.Tests
             level.HandleInput(game.Mouse(level, crate.Position, true, false), game.Time());
             Assert.True(GameFixture.Field<bool>(level, "GravityGunHeld"));
 
-            // Held against gravity and dragged to the cursor.
+            // Held against gravity and dragged to the cursor. The level steps on this mouse alone,
+            // as the screen manager's input is the real one, whose button is up.
             Vector2 target = start + new Vector2(-4, 4);
             for (int i = 0; i < 90; i++)
             {
                 level.HandleInput(game.Mouse(level, target, true, true), game.Time());
-                game.Frames(1);
+                level.Update(game.Time(), false, false);
             }
             Assert.True(Vector2.Distance(target, crate.Position) < 1);
 

@@ -34,7 +34,7 @@ namespace PlatformGame.Tests
                          game.FirstScreens.Select(s => s.GetType()));
             Assert.Equal("02 Impending 118 Master", game.FirstSong);
 
-            // The splash goes once the game clock passes a second, uncovering the main menu.
+            // The splash goes once it has been shown a second, uncovering the main menu.
             foreach (GameScreen screen in game.Manager.GetScreens())
                 game.Manager.RemoveScreen(screen);
             foreach (GameScreen screen in game.FirstScreens)

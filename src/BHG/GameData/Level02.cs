@@ -342,8 +342,9 @@ namespace BHG.GameData
                 blackHoleObject.RotationY += 0.01F;
                 blackHoleObject.RotationZ += 0.01F;
 
-                // Starts at 10 and drops by 0.5 on each call, independent of elapsed time.
-                BH.Strength -= BH_STRENGHT_BOOST;
+                // Starts at 10 and drops by 0.5 on each call, independent of elapsed time, down
+                // to 0.
+                BH.Strength = Math.Max(0, BH.Strength - BH_STRENGHT_BOOST);
 
                 // Scales with frame time; an elapsed time of 1/60 s removes 0.0175.
                 blackHoleObject.Scale -= BLACK_HOLE_SCALE_PS * elapsed;

@@ -96,8 +96,8 @@ namespace BHG.System
             this.Rotation = xRot;
             this.Position = pos;
             this.Scale = scale;
-            this.RotationZ = yRotation;
-            this.RotationY = zRotation;
+            this.RotationY = yRotation;
+            this.RotationZ = zRotation;
             this.Dislocation = new Vector3(0f, 0f, 0f);
             this.RotationPerSecond = new Vector3(0f, 0f, 0f);
             this.SpeedPerSecond = new Vector3(0f, 0f, 0f);
