@@ -7,7 +7,18 @@
  * between two limits. Update plays the walk clip at a rate scaled by horizontal speed. stepSound
  * counts down at that same rate, so footsteps keep pace with the legs.
  */
-using System;using System.Collections.Generic;using System.Linq;using System.Text;using Microsoft.Xna.Framework;using FarseerPhysics.Common;using FarseerPhysics.Dynamics;using FarseerPhysics.Collision.Shapes;using FarseerPhysics.Controllers;using Microsoft.Xna.Framework.Graphics;using FarseerPhysics.Factories;using Microsoft.Xna.Framework.Input;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Microsoft.Xna.Framework;
+using FarseerPhysics.Common;
+using FarseerPhysics.Dynamics;
+using FarseerPhysics.Collision.Shapes;
+using FarseerPhysics.Controllers;
+using Microsoft.Xna.Framework.Graphics;
+using FarseerPhysics.Factories;
+using Microsoft.Xna.Framework.Input;
 using GameStateManagement;
 
 namespace BHG.System
@@ -74,7 +85,7 @@ namespace BHG.System
         public GamePlayer(Vector2 position, Microsoft.Xna.Framework.Graphics.Model model)
             : base()
         {
-            MAX_STEPS = 0;
+            stepInterval = 0;
             Model = model;
             body = BodyFactory.CreateBody(PhysicsEngine.Instance.gameWorld);
 
@@ -90,8 +101,8 @@ namespace BHG.System
             SkinnedModel.AnimationClip clip = skinningData.AnimationClips["walk"];
             // One footstep per half walk clip at animation speed 1; for example, a 1.2 s clip
             // gives a 0.6 s step period.
-            MAX_STEPS = (float)clip.Duration.TotalSeconds / 2;
-            stepTimer = MAX_STEPS;
+            stepInterval = (float)clip.Duration.TotalSeconds / 2;
+            stepTimer = stepInterval;
             AnimationPlayer.StartClip(clip);
 
 
@@ -127,12 +138,12 @@ namespace BHG.System
             body.LinearVelocity = new Vector2(ROTATION_SPEED, 0);
         }
 
-        float MAX_STEPS;
+        float stepInterval;
         public float getAnimationSpeed()
         {
             // Maps horizontal speed to animation speed: 0 at rest, 3 at MAX_VELOCITY 25, and 1.5
             // at a speed of 12.5.
-            return (float)Math.Abs(body.LinearVelocity.X) / MAX_VELOCITY*3f;
+            return Math.Abs(body.LinearVelocity.X) / MAX_VELOCITY*3f;
         }
         public bool stepSound(GameTime gTime)
         {
@@ -141,7 +152,7 @@ namespace BHG.System
             StepTimer -= (float)gTime.ElapsedGameTime.TotalSeconds * getAnimationSpeed();
             if(StepTimer < 0)
             {
-                StepTimer = MAX_STEPS;
+                StepTimer = stepInterval;
                 // The timer resets either way, but a step sounds only when the feet touch
                 // something.
                 return CanJump();
@@ -193,7 +204,6 @@ namespace BHG.System
             {
                 Jump();
             }
-                    lastKeyboardState = keyboardState;
         }
 
         public void MoveLeft()
@@ -271,7 +281,7 @@ namespace BHG.System
         {
             // Footstep strength runs from 0.3 at rest up to 1, which is reached at a speed of 17.5
             // (17.5/25 + 0.3).
-            float a = (float)Math.Abs(body.LinearVelocity.X) / MAX_VELOCITY + VELOCITY_CHANGE;
+            float a = Math.Abs(body.LinearVelocity.X) / MAX_VELOCITY + VELOCITY_CHANGE;
             if (a > 1)
             {
                 a = 1;
