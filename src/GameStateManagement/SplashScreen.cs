@@ -56,7 +56,6 @@ namespace GameStateManagement
             SpriteBatch sprite = ScreenManager.SpriteBatch;
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
 
-			Rectangle bounds = new Rectangle(0,0,viewport.Width, viewport.Height);
             sprite.Begin();
             // Centers the texture at its native size with integer division; the tint scales all
             // three channels by TransitionAlpha so the image fades through black.

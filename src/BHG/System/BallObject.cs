@@ -22,14 +22,13 @@ namespace BHG.System
         public static Shape CreateShape(float radius)
         {
             // The default is a 10-vertex polygon.
-            return CreateShape(radius, 10); ;
+            return CreateShape(radius, 10);
         }
 
         public static Shape CreateShape(float radius, int polygons)
         {
             // More vertices give a rounder outline for the same radius.
-            PolygonShape shape = new PolygonShape(PolygonTools.CreateCircle(radius, polygons));
-            return shape;
+            return new PolygonShape(PolygonTools.CreateCircle(radius, polygons));
         }
     }
 }

@@ -31,9 +31,9 @@ namespace BHG.System
 
         public void KillBlackHole()
         {
-            // Life starts at 1 s, so taking away a full second brings it to zero or below, and the
-            // next Update marks removal.
-            killTime -= 1;
+            // killTime starts at one interval, so taking away a full interval brings it to zero or
+            // below, and the next Update marks removal.
+            killTime -= BLACKHOLE_INTERVAL;
         }
 
         public override void Update(GameTime gameTime)

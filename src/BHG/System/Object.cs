@@ -127,7 +127,7 @@ namespace BHG.System
             // with elapsed time.
             if (this.Life != -10f)
             {
-                this.Life = this.Life - (float)gameTime.ElapsedGameTime.TotalSeconds;
+                this.Life -= seconds;
                 if (this.Life < 0f)
                 {
                     state = State.REMOVED;
@@ -245,8 +245,7 @@ namespace BHG.System
         {
             // CreateRectangle takes half extents, so size is the full width and height: size (4,
             // 2) gives a box spanning -2..2 by -1..1 around the body origin.
-            PolygonShape shape = new PolygonShape(PolygonTools.CreateRectangle(size.X / 2.0f, size.Y / 2.0f));
-            return shape;
+            return new PolygonShape(PolygonTools.CreateRectangle(size.X / 2.0f, size.Y / 2.0f));
         }
 
     }

@@ -94,22 +94,22 @@ namespace BHG.System
         public GravityController AddGravityCenter(Vector2 point, GravityType gType, float strenght)
         {
             // Pulls toward a fixed point rather than a body.
-            GravityController temp = new GravityController(strenght);
-            temp.AddPoint(point);
-            temp.GravityType = gType;
-            Instance.gameWorld.AddController(temp);
-            return temp;
+            GravityController controller = new GravityController(strenght);
+            controller.AddPoint(point);
+            controller.GravityType = gType;
+            Instance.gameWorld.AddController(controller);
+            return controller;
         }
 
         public GravityController AddGravityCenter(GameObject obj, GravityType gType, float strenght )
         {
             // Pulls toward obj's moving body; the caller keeps the returned controller to change
             // Strength later.
-            GravityController temp = new GravityController(strenght);
-            temp.AddBody(obj.body);
-            temp.GravityType = gType;
-            Instance.gameWorld.AddController(temp);
-            return temp;
+            GravityController controller = new GravityController(strenght);
+            controller.AddBody(obj.body);
+            controller.GravityType = gType;
+            Instance.gameWorld.AddController(controller);
+            return controller;
         }
 
         /// <summary>
