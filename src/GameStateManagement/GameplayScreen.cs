@@ -209,7 +209,7 @@ namespace GameStateManagement
 
             if (player.DoJump())
             {
-                jump.Play(CAMERA_SPEED,0,0);
+                jump.Play(0.3f, 0, 0);
             }
             if (player.stepSound(gameTime) && PlaySteps)
             {
@@ -298,7 +298,7 @@ namespace GameStateManagement
             } else
             {
                 if (ks.IsKeyDown(Keys.M) && !lks.IsKeyDown(Keys.M)) cameraMove = true;
-                player.HandleInput(input, (int)ControllingPlayer.Value);
+                player.HandleInput(input, i);
                 // Outside free-fly mode the camera follows the player, which undoes any free-fly
                 // movement of the look-at point.
                 camera.lookAt = new Vector3(player.Position.X - CAMERA_OFFSET_X, player.Position.Y - CAMERA_OFFSET_Y, 0);

@@ -228,10 +228,10 @@ namespace BHG.GameData
         public void Barrier(float positionX, float positionY)
         {
             // First block is 2 rows of 35 cubes 2 wide. Second block is top + 1 = 6 rows of 35 / 2
-            // = 17 cubes, starting tmp = 36 to the right and stacked height·size = 4 up. For
+            // = 17 cubes, starting stepOffset = 36 to the right and stacked height·size = 4 up. For
             // Barrier(30, 1) this gives rows at Y 1 and 3 from X 30 to 98, and a step of rows at Y
             // 5 to 15 from X 66 to 98.
-            int top = 5; int length = 35; int height = 2; float size = 2f; float tmp = 36;
+            int top = 5; int length = 35; int height = 2; float size = 2f; float stepOffset = 36;
             for (int j = 0; j < height; j++)
             {
                 for (int i = 0; i < length; i++)
@@ -244,7 +244,7 @@ namespace BHG.GameData
             {
                 for (int i = 0; i < length / 2; i++)
                 {
-                    objectsOnMap.Add(new BHG.System.CubeObject(new Vector2(positionX + tmp + i * size, positionY + j * size + height * size), new Vector2(size, size), false, redcube));
+                    objectsOnMap.Add(new BHG.System.CubeObject(new Vector2(positionX + stepOffset + i * size, positionY + j * size + height * size), new Vector2(size, size), false, redcube));
                 }
             }
         }

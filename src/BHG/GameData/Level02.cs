@@ -40,8 +40,7 @@ namespace BHG.GameData
         /// </summary>
         protected const float MAKE_DYNAMIC_IN_X = 100;
         /// <summary>
-        /// Used as the player X that launches the jet flyover, and also as the player Y needed,
-        /// together with X &gt; 340, to board the airbus.
+        /// Player X that launches the jet flyover.
         /// </summary>
         protected const float MAKE_PLANE_IN_X = 130;
         protected const float BH_RADIUS = 2.0F;
@@ -261,7 +260,7 @@ namespace BHG.GameData
             // Airbus ride: the airbus turns about Z until RotationZ reaches 1.6, then stops
             // turning and gets a Z speed of -170. isAirbusTurning makes the taxi sound play once
             // when the turn starts and the jet sound play once when it ends.
-            if (player.Position.X > 340 && player.Position.Y > MAKE_PLANE_IN_X)
+            if (player.Position.X > 340 && player.Position.Y > 130)
             {
                 if (airbusObject.RotationZ >= 1.6F)
                 {
@@ -306,11 +305,11 @@ namespace BHG.GameData
 
                 // One-shot jet flyover: spawned far below at (170, -70) with a Z speed of -400
                 // once the player passes X 130; isPlane stops it from repeating.
-                GraphicObject p = new GraphicObject(new Vector2(170, -70), plane1, 0.0F);
-                p.Depth = 100; p.Scale = .01F; p.SpeedPerSecond = new Vector3(0, 0, -400);
+                GraphicObject plane = new GraphicObject(new Vector2(170, -70), plane1, 0.0F);
+                plane.Depth = 100; plane.Scale = .01F; plane.SpeedPerSecond = new Vector3(0, 0, -400);
                 isPlane = true;
                 f16.Play();
-                objectsOnMap.Add(p);
+                objectsOnMap.Add(plane);
             }
 
             //make dynamic CubeObjects
@@ -357,10 +356,10 @@ namespace BHG.GameData
                     BH.Strength = 0;
                     blackHole = false;
                     if (player.Position.X > 0) { weaponObject.body.IsStatic = false; }
-                    CubeObject x = new CubeObject(new Vector2(10, 10), new Vector2(10, 3), 0, true, lavicka, 3);
-                    x.Dislocation = new Vector3(0, -2, 0);
-                    x.body.LinearVelocity = new Vector2(-40, 60);
-                    objectsOnMap.Add(x);
+                    CubeObject bench = new CubeObject(new Vector2(10, 10), new Vector2(10, 3), 0, true, lavicka, 3);
+                    bench.Dislocation = new Vector3(0, -2, 0);
+                    bench.body.LinearVelocity = new Vector2(-40, 60);
+                    objectsOnMap.Add(bench);
 
                 }
 

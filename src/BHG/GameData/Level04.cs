@@ -64,7 +64,7 @@ namespace BHG.GameData
             Door(150.0f, 40.0f);
 
             GraphicObject gra = new GraphicObject(new Vector2(230, 30), BlackHoleModel, 0.0f);
-            gra.RotationPerSecond = new Vector3(0.1f, 0.5f, CAMERA_SPEED);
+            gra.RotationPerSecond = new Vector3(0.1f, 0.5f, 0.3f);
 
             objectsOnMap.Add(gra);
         }
@@ -107,10 +107,10 @@ namespace BHG.GameData
             float hei = 1.0f;
             for (int i = 0; i < count; i++)
             {
-                CubeObject tmp = new CubeObject(new Vector2(positionX + (i * len), positionY), new Vector2(len, hei), false, pavementFloor);
-                tmp.Hide = true;
-                objectsOnMap.Add(tmp);
-                hidenCubeObjects.Add(tmp);
+                CubeObject hiddenCube = new CubeObject(new Vector2(positionX + (i * len), positionY), new Vector2(len, hei), false, pavementFloor);
+                hiddenCube.Hide = true;
+                objectsOnMap.Add(hiddenCube);
+                hidenCubeObjects.Add(hiddenCube);
             }
         }
 
@@ -169,13 +169,13 @@ namespace BHG.GameData
         /// </summary>
         public void checkDeathByDoors()
         {
-            int tmp;
+            int index;
             foreach (CubeObject door in doors)
             {
                 // IndexOf finds the first match, which is correct only while each door appears
                 // once in the list.
-                tmp = doors.IndexOf(door);
-                if (Math.Abs(door.Position.Y - doorsYPosition.ElementAt<float>(tmp)) < 10.0f && Math.Abs(door.Position.X - player.Position.X) < 2.0f)
+                index = doors.IndexOf(door);
+                if (Math.Abs(door.Position.Y - doorsYPosition.ElementAt<float>(index)) < 10.0f && Math.Abs(door.Position.X - player.Position.X) < 2.0f)
                     if (door.SpeedPerSecond.Y < 0)
                         Death();
             }
